@@ -158,6 +158,9 @@ namespace com.renreto.thermfw.batch.Print.app {
                     print("OK!", false);
                 }
                 catch (Exception argx4) {
+                    if (hoockPreloading != null) {
+                        hoockPreloading.Close();
+                    }
                     print("", true);
                     print("WARNING: " + argx4.Message, true);
                 }

@@ -12,5 +12,8 @@ namespace CrystalDecisions.CrystalReports.Engine {
 
         public void Refresh() {
         }
+
+        public void Close() {
+        }
     }
 }
