@@ -120,7 +120,7 @@ namespace com.renreto.thermfw.batch.Print.app {
                     printServerConfigManager.GetServerConfiguration().LogLevel = Conversions.ToString(log_level);
                 }
 
-                printServer = new PrintServer((int)printServerConfigManager.GetPort());
+                printServer = new PrintServer(printServerConfigManager.GetPort());
                 printServer.PrintServerLogger = CreateLogger();
                 printServer.DEBUG_ABSomething = debug_abSomething;
                 printServer.ServerConfigurationManager = printServerConfigManager;
