@@ -83,7 +83,7 @@ namespace com.renreto.thermfw.batch.Print.app {
                         try {
                             port = Conversions.ToInteger(arg.Substring(6));
                         }
-                        catch (Exception argx1) {
+                        catch (Exception) {
                             port = -1;
                         }
                     }
@@ -91,7 +91,7 @@ namespace com.renreto.thermfw.batch.Print.app {
                         try {
                             log_level = Conversions.ToInteger(arg.Substring(10));
                         }
-                        catch (Exception argx2) {
+                        catch (Exception) {
                             log_level = -1;
                         }
                     }
@@ -99,7 +99,7 @@ namespace com.renreto.thermfw.batch.Print.app {
                         try {
                             path_xml = arg.Substring(12);
                         }
-                        catch (Exception argx3) {
+                        catch (Exception) {
                             path_xml = null;
                         }
                     }
@@ -157,18 +157,18 @@ namespace com.renreto.thermfw.batch.Print.app {
                     print("", true);
                     print("OK!", false);
                 }
-                catch (Exception argx4) {
+                catch (Exception preload_x) {
                     if (hoockPreloading != null) {
                         hoockPreloading.Close();
                     }
                     print("", true);
-                    print("WARNING: " + argx4.Message, true);
+                    print("WARNING: " + preload_x.Message, true);
                 }
                 try {
                     My.MyProject.Computer.
             FileSystem.WriteAllText(MCRRUtil.ExtractPathAndFileName(Application.ExecutablePath)[0] + "\\" + "LastLogPath.log", printServer.LogPath, false);
                 }
-                catch (Exception argx5) {
+                catch (Exception) {
                 }
                 print("", false);
                 print("> Try to report system infos ...", false);
@@ -178,8 +178,8 @@ namespace com.renreto.thermfw.batch.Print.app {
                     printServer.WriteOut("\r\n::: System information :::\r\n" + printServerSystemInfos.ToText("=", "\r\n", true) + "\r\n\r\n");
                     print("OK!", false);
                 }
-                catch (Exception argx6) {
-                    print("WARNING: " + argx6.Message, false);
+                catch (Exception infos_x) {
+                    print("WARNING: " + infos_x.Message, false);
                 }
                 print("", false);
                 print("> Start server thread...", false);
